@@ -11,9 +11,7 @@ public static class Program {
             LoadPlugins(Assembly.LoadFrom(path));
         }
         for (int id = 2700; id <= 2706; id++) {
-            TechProto tech = new TechProto { ID = id, PreTechsImplicit = new[] { id - 1 } };
-            tech.Preload();
-            Print($"Tech {id} implicit prerequisites:", tech.PreTechsImplicit);
+            Print($"Tech {id} implicit prerequisites:", Preload(id).PreTechsImplicit);
         }
         Print("Menu demo unlocked techs:", Begin(true));
         Print("New game unlocked techs:", Begin(false));
@@ -23,6 +21,12 @@ public static class Program {
         foreach (Type type in assembly.GetTypes().Where(t => t.IsDefined(typeof(BepInPlugin)))) {
             type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Activator.CreateInstance(type), null);
         }
+    }
+
+    public static TechProto Preload(int id) {
+        TechProto tech = new TechProto { ID = id, PreTechsImplicit = new[] { id - 1 } };
+        tech.Preload();
+        return tech;
     }
 
     public static List<int> Begin(bool isMenuDemo) {

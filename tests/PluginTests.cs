@@ -40,9 +40,7 @@ public class PluginTests : IDisposable {
     [InlineData(typeof(V102))]
     public void PreloadClearsImplicitPrerequisitesOfTheSetLevelsOnly(Type plugin) {
         Load(plugin, 3);
-        TechProto[] techs = Enumerable.Range(2700, 5).Select(id => new TechProto { ID = id, PreTechsImplicit = new[] { id - 1 } }).ToArray();
-        Array.ForEach(techs, tech => tech.Preload());
-        Assert.Equal(new[] { 1, 0, 0, 0, 1 }, techs.Select(tech => tech.PreTechsImplicit.Length));
+        Assert.Equal(new[] { 1, 0, 0, 0, 1 }, Enumerable.Range(2700, 5).Select(id => Program.Preload(id).PreTechsImplicit.Length));
     }
 
     [Theory]
