@@ -36,8 +36,7 @@ namespace FreeBlueprintTech
             configTechLevel.Value = Mathf.Clamp(configTechLevel.Value, 0, 5);
 
             // Binding comes first so the patches always read a bound setting.
-            Harmony harmonyInstance = new Harmony("modauthor.dsp.freeblueprinttech");
-            harmonyInstance.PatchAll();
+            new Harmony("modauthor.dsp.freeblueprinttech").PatchAll();
 
             Logger.LogInfo("Free Blueprint Tech loaded! " + configTechLevel.Value + " blueprint tech levels will be unlocked for free");
             Logger.LogMessage("Once a tech is unlocked, it will stay unlocked even if you remove this mod, unless you revert back to an old save");
